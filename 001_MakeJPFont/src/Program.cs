@@ -79,7 +79,7 @@ namespace MakeJPFont
 			// swfmill resolves the font's import path against the working directory, so it must
 			// run inside translation_jp.
 			Directory.SetCurrentDirectory(@".\translation_jp");
-			var proc = Process.Start("swfmill.exe", @"simple jpfont.xml ..\..\Content\FlashMovies\jpfont.swf");
+			var proc = Process.Start("swfmill.exe", @"simple jpfont.xml ../../Content/FlashMovies/jpfont.swf");
 			proc.WaitForExit();
 			Directory.SetCurrentDirectory(dir);
 		}
