@@ -48,10 +48,11 @@ namespace TranslationTools1
             TreeNode root = e.Node;
             while (root.Parent != null)
                 root = root.Parent;
+            ITranslation translation = translations[root.Index];
             shownId = (int)e.Node.Tag;
-            textBox1.Lines = translations[root.Index].GetOriginalText()[shownId];
-            textBox2.Lines = translations[root.Index].GetTranslationText()[shownId];
-            shownTranslation = translations[root.Index];
+            textBox1.Lines = translation.GetOriginalText()[shownId];
+            textBox2.Lines = translation.GetTranslationText()[shownId];
+            shownTranslation = translation;
         }
 
         private void textBox2_TextChanged(object sender, EventArgs e)
