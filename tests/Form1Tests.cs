@@ -37,11 +37,11 @@ namespace Tests
                 form.Show();
                 var tree = (TreeView)form.Controls["treeView1"];
                 tree.SelectedNode = Layout.Node(tree.Nodes[1], "その他", "Other", "Name");
-                form.Controls["textBox2"].Text = "新しい";
+                form.Controls["textBox2"].Text = "新しい$1";
                 ((Button)form.Controls["button1"]).PerformClick();
             }
             var file = layout.Full("Builds/Release/ShockDesignerClasses.int");
-            Assert.Equal(new[] { "[AlarmExpertTwo]", "Name=アラーム", "[Other]", "Name=新しい" }, File.ReadAllLines(file));
+            Assert.Equal(new[] { "[AlarmExpertTwo]", "Name=アラーム", "[Other]", "Name=新しい$1" }, File.ReadAllLines(file));
             Assert.Equal(new byte[] { 0xFF, 0xFE }, File.ReadAllBytes(file).Take(2));
         }
 

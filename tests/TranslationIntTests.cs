@@ -11,7 +11,7 @@ namespace Tests
         {
             var text = new[] {
                 ";[Main]", "Key=commented header",
-                "[main]", ";Key=commented key", "KEY = value ",
+                "[main]", ";Key=commented key", "Note=see [Other]", "KEY = value ",
                 "[Main]", "Key=second", "Late=second",
                 "[Other]", "Key=other" };
             Assert.Equal(" value ", IniFileHandler.GetString("MAIN", "key", text));
@@ -46,12 +46,12 @@ namespace Tests
             Assert.Equal(new[] { "FT_A", "FT_B" }, translation.GetTranslationText()[speaker]);
             Assert.Equal(new[] { "Jump", "Press" }, translation.GetOriginalText()[training]);
 
-            translation.GetTranslationText()[text] = new[] { "T1", "T2", "T3" };
-            translation.GetTranslationText()[speaker] = new[] { "S1", "S2" };
+            translation.GetTranslationText()[text] = new[] { "T1", "$2", "T3" };
+            translation.GetTranslationText()[speaker] = new[] { "S1", "S$1" };
             translation.GetTranslationText()[training] = new[] { "J", "P" };
             translation.UpdateTranslation();
             var lines = File.ReadAllLines(layout.Full("Builds/Release/ShockGame.int"));
-            Assert.Equal("Subtitles=((text=\"T1\",Speaker=\"S1\"),(text=\"T2\",Speaker=\"S2\"),(text=\"T3\",Speaker=\"S1\"))", lines[1]);
+            Assert.Equal("Subtitles=((text=\"T1\",Speaker=\"S1\"),(text=\"$2\",Speaker=\"S$1\"),(text=\"T3\",Speaker=\"S1\"))", lines[1]);
             Assert.Equal("TrainingMessages=((Text=\"J\",TextPC=\"P\"))", lines[3]);
         }
 
@@ -69,11 +69,11 @@ namespace Tests
             Assert.Equal(new[] { "North", "South" }, translation.GetOriginalText()[hints]);
             Assert.Equal(new[] { "紹介", "読む" }, translation.GetTranslationText()[entryPC]);
 
-            translation.GetTranslationText()[entry] = new[] { "E1", "E2" };
-            translation.GetTranslationText()[hints] = new[] { "H1", "H2" };
+            translation.GetTranslationText()[entry] = new[] { "E$1", "E2" };
+            translation.GetTranslationText()[hints] = new[] { "H1", "$$" };
             translation.GetTranslationText()[entryPC] = new[] { "M1", "M2" };
             translation.UpdateTranslation();
-            Assert.Equal(new[] { "[Quest1]", "Entry=(Title=\"E1\",Text=\"E2\")", "QuestHints=((text=\"H1\"),(text=\"H2\"))" },
+            Assert.Equal(new[] { "[Quest1]", "Entry=(Title=\"E$1\",Text=\"E2\")", "QuestHints=((text=\"H1\"),(text=\"$$\"))" },
                 File.ReadAllLines(layout.Full("Builds/Release/Quests.int")));
             Assert.Equal(new[] { "[Page1]", "EntryPC=(\"M1\",\"M2\")" }, File.ReadAllLines(layout.Full("Builds/Release/Manual.int")));
         }

@@ -27,7 +27,7 @@ internal class IniFileHandler
     /// </summary>
     public static string GetString(string appName, string keyName, string[] text)
     {
-        Regex rgx1 = new Regex(@"\[(.*)\]");
+        Regex rgx1 = new Regex(@"^\s*\[(.*)\]");
         Regex rgx2 = new Regex(@"(.*?)=(.*)");
 
         // note: [appName] を探す

@@ -471,7 +471,7 @@ namespace TranslationTools1
                             string[] rereplace; rereplace = intTextDic[idx_new];
                             foreach (string str in rereplace)
                             {
-                                lines[j] = rgx.Replace(lines[j], str, 1);
+                                lines[j] = rgx.Replace(lines[j], str.Replace("$", "$$"), 1);
                             }
                         }
                     }
@@ -483,7 +483,7 @@ namespace TranslationTools1
                         {
                             string rule2 = @"(" + replaceMarkS2 + @")(" + i2.ToString() + @")(" + replaceMarkE2 + @")";
                             Regex rgx2 = new Regex(rule2);
-                            lines[j] = rgx2.Replace(lines[j], @"Speaker=""" + speakers[i2] + @"""");
+                            lines[j] = rgx2.Replace(lines[j], @"Speaker=""" + speakers[i2].Replace("$", "$$") + @"""");
                         }
                     }
                 }

@@ -243,7 +243,7 @@ namespace TranslationTools1
                             lastnum = num;
                             string[] strs = intTextDic[num];
                             foreach (string s in strs)
-                                intclone[i] = rgx.Replace(intclone[i], s, 1);
+                                intclone[i] = rgx.Replace(intclone[i], s.Replace("$", "$$"), 1);
                         }
                     }
                 }

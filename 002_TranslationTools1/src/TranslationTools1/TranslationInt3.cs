@@ -249,7 +249,7 @@ namespace TranslationTools1
                         int num = int.Parse(m.Groups[2].Value);
                         string[] strs = intTextDic[num];
                         foreach (string s in strs)
-                            intclone[i] = rgx.Replace(intclone[i], s, 1);
+                            intclone[i] = rgx.Replace(intclone[i], s.Replace("$", "$$"), 1);
                     }
                 }
                 // Always writes UTF-16, whatever the encoding read.
