@@ -33,7 +33,7 @@ namespace TranslationTools1
         string[][] intText;
         Dictionary<int, string[]> orgTextDic = new Dictionary<int, string[]>();
         Dictionary<int, string[]> intTextDic = new Dictionary<int, string[]>();
-        TreeNode myTreeNodes = new TreeNode("BioShock");
+        TreeNode rootNode = new TreeNode("BioShock");
         int speakerIdx = -1;
         int speakerDicIdx = -1;
         string[] subtitlesAppName = new string[]{
@@ -141,7 +141,7 @@ namespace TranslationTools1
 
         public TreeNode GetTreeNode()
         {
-            return myTreeNodes;
+            return rootNode;
         }
 
         public Dictionary<int, string[]> GetOriginalText()
@@ -181,7 +181,7 @@ namespace TranslationTools1
             int cnt = 0;
             // make_data rewrites intText[0] in place, replacing each value with a mark that holds
             // its dictionary id. UpdateTranslation finds values only through those marks.
-            TreeNode node = make_data("その他", ref myTreeNodes, ref intText[0], orgText[0], ref cnt);
+            TreeNode node = make_data("その他", ref rootNode, ref intText[0], orgText[0], ref cnt);
             move_nodes(node, "商品", itemAppName);
             move_nodes(node, "武器", weaponAppName);
             move_nodes(node, "ジントニック", geneAppName);
@@ -252,8 +252,8 @@ namespace TranslationTools1
             TreeNode new_node;
             // For example, with cnt 12, "\tKey = abc" becomes "Key=;##S##;12;##E##;". Leading tabs
             // and the spaces around '=' are dropped.
-            string repstr = "$1=" + replaceMarkS + cnt.ToString() + replaceMarkE;
-            inttext[no] = rgx2.Replace(inttext[no], repstr);
+            string mark = "$1=" + replaceMarkS + cnt.ToString() + replaceMarkE;
+            inttext[no] = rgx2.Replace(inttext[no], mark);
             new_node = node.Nodes.Add(key_name);
             string[] data_tmp = { data };
             // Each dictionary gets its own copy, because data_tmp is reused for the original text.
@@ -274,33 +274,33 @@ namespace TranslationTools1
             TreeNode new_node = node.Nodes.Add("Text");
             string[] orgtext_data = { IniFileHandler.GetString(app_name, key_name, orgtext) };
             MatchCollection mco = rgx.Matches(orgtext_data[0]);
-            String[] idxs = new String[mcs.Count];
-            String[] strs = new String[mcs.Count];
-            String[] sphs = new String[mcs.Count];
+            String[] intstrs = new String[mcs.Count];
+            String[] orgstrs = new String[mcs.Count];
+            String[] speakers = new String[mcs.Count];
             for (int i = 0; i < mcs.Count; i++)
             {
                 // The [^;] in the pattern stops an already replaced Text, which begins with the
                 // mark's ';', from matching again. So each Replace with count 1 takes the next
                 // unreplaced Text. Every Text on this line gets the same id cnt.
-                string roop_rary = @"(text=""" + replaceMarkS + cnt.ToString() + replaceMarkE + @"""$2"")";
-                inttext[no] = rgx.Replace(inttext[no], roop_rary, 1);
-                idxs[i] = mcs[i].Groups[1].Value;
+                string mark = @"(text=""" + replaceMarkS + cnt.ToString() + replaceMarkE + @"""$2"")";
+                inttext[no] = rgx.Replace(inttext[no], mark, 1);
+                intstrs[i] = mcs[i].Groups[1].Value;
                 // mco is indexed in step with mcs, so the original entry needs at least as many
                 // Text entries as the game line.
-                strs[i] = mco[i].Groups[1].Value;
+                orgstrs[i] = mco[i].Groups[1].Value;
                 // スピーカー用
                 Match ret = rgx2.Match(mco[i].Groups[2].Value);
                 if (ret.Success)
                 {
-                    sphs[i] = ret.Groups[1].Value;
+                    speakers[i] = ret.Groups[1].Value;
                 }
             }
-            intTextDic.Add(cnt, (string[])idxs.Clone());
-            orgTextDic.Add(cnt, (string[])strs.Clone());
+            intTextDic.Add(cnt, (string[])intstrs.Clone());
+            orgTextDic.Add(cnt, (string[])orgstrs.Clone());
             new_node.Tag = cnt++;
             // org用
-            intTextDic.Add(cnt, (string[])sphs.Clone());
-            orgTextDic.Add(cnt, (string[])sphs.Clone());
+            intTextDic.Add(cnt, (string[])speakers.Clone());
+            orgTextDic.Add(cnt, (string[])speakers.Clone());
             cnt++;
             return cnt;
         }
@@ -314,9 +314,9 @@ namespace TranslationTools1
             // must hold this entry on the same line as the game file.
             mcs[1] = rgx.Matches(orgtext[no]);
             TreeNode new_node = node.Nodes.Add("Speaker");
-            Dictionary<string, string>[] speaker2 = new Dictionary<string, string>[2];
-            speaker2[0] = new Dictionary<string, string>();
-            speaker2[1] = new Dictionary<string, string>();
+            Dictionary<string, string>[] distinct_speakers = new Dictionary<string, string>[2];
+            distinct_speakers[0] = new Dictionary<string, string>();
+            distinct_speakers[1] = new Dictionary<string, string>();
             for (int i = 0; i < 2; i++)
             {
                 String[] speaker = new String[mcs[i].Count];
@@ -326,9 +326,9 @@ namespace TranslationTools1
                     speaker[idx] = mc.Groups[1].Value;
                     try
                     {
-                        if (speaker2[i].ContainsValue(speaker[idx]) == false)
+                        if (distinct_speakers[i].ContainsValue(speaker[idx]) == false)
                         {
-                            speaker2[i].Add(speaker[idx], speaker[idx]);
+                            distinct_speakers[i].Add(speaker[idx], speaker[idx]);
                         }
                     }
                     catch (ArgumentException)
@@ -340,9 +340,9 @@ namespace TranslationTools1
                     }
                     idx++;
                 }
-                String[] speakers = new String[speaker2[i].Count];
+                String[] speakers = new String[distinct_speakers[i].Count];
                 int j = 0;
-                foreach (KeyValuePair<String, String> pair in speaker2[i])
+                foreach (KeyValuePair<String, String> pair in distinct_speakers[i])
                 {
                     speakers[j++] = pair.Value;
                 }
@@ -356,9 +356,9 @@ namespace TranslationTools1
                         // The mark holds the speaker's position in the distinct list. So one
                         // edited name in intTextDic[cnt] goes to every Speaker with that name on
                         // this line.
-                        string roop_rary = replaceMarkS2 + j2.ToString() + replaceMarkE2;
+                        string mark = replaceMarkS2 + j2.ToString() + replaceMarkE2;
                         //file書き換え
-                        inttext[no] = rgx2.Replace(inttext[no], roop_rary);
+                        inttext[no] = rgx2.Replace(inttext[no], mark);
                     }
                 }
                 else
@@ -383,22 +383,22 @@ namespace TranslationTools1
             TreeNode new_node = node.Nodes.Add(key_name);
             string[] orgtext_data = { IniFileHandler.GetString(app_name, key_name, orgtext) };
             MatchCollection mco = rgx.Matches(orgtext_data[0]);
-            String[] idxs = new String[mcs.Count];
-            String[] strs = new String[mcs.Count];
+            String[] intstrs = new String[mcs.Count];
+            String[] orgstrs = new String[mcs.Count];
             for (int i = 0; i < mcs.Count; i++)
             {
                 // As in proc_subtitlemanager, [^;] skips Text values already replaced, and all of
                 // them share id cnt.
-                string roop_rary = @"$1=""" + replaceMarkS + cnt.ToString() + replaceMarkE + @"""$3";
+                string mark = @"$1=""" + replaceMarkS + cnt.ToString() + replaceMarkE + @"""$3";
                 //file書き換え
-                inttext[no] = rgx.Replace(inttext[no], roop_rary, 1);
-                idxs[i] = mcs[i].Groups[2].Value;
-                strs[i] = mco[i].Groups[2].Value;
+                inttext[no] = rgx.Replace(inttext[no], mark, 1);
+                intstrs[i] = mcs[i].Groups[2].Value;
+                orgstrs[i] = mco[i].Groups[2].Value;
             }
             //dicにデータ登録
-            intTextDic.Add(cnt, (string[])idxs.Clone());
+            intTextDic.Add(cnt, (string[])intstrs.Clone());
             // org用
-            orgTextDic.Add(cnt, (string[])strs.Clone());
+            orgTextDic.Add(cnt, (string[])orgstrs.Clone());
             new_node.Tag = cnt++;
             return cnt;
         }

@@ -26,7 +26,7 @@ namespace TranslationTools1
 
         private Dictionary<int, string[]> orgTextDic = new Dictionary<int, string[]>();
         private Dictionary<int, string[]> intTextDic = new Dictionary<int, string[]>();
-        private TreeNode myTreeNodes = new TreeNode("BioShock");
+        private TreeNode rootNode = new TreeNode("BioShock");
 
         /// <summary>
         /// Section names moved under the plasmid group; matching ignores case.
@@ -87,7 +87,7 @@ namespace TranslationTools1
 };
         public TreeNode GetTreeNode()
         {
-            return myTreeNodes;
+            return rootNode;
         }
         public Dictionary<int, string[]> GetOriginalText() { return orgTextDic; }
         public Dictionary<int, string[]> GetTranslationText() { return intTextDic; }
@@ -114,17 +114,17 @@ namespace TranslationTools1
 
             int cnt = 0;
             // All sections go under one group first; move_nodes then pulls listed ones out of it.
-            TreeNode clsname = make_data("その他", ref myTreeNodes, ref intText[0], orgText[0], ref cnt);
-            move_nodes(clsname, "ジントニック２", geneAppName);
-            move_nodes(clsname, "プラスミド２", plasmidAppName);
+            TreeNode group = make_data("その他", ref rootNode, ref intText[0], orgText[0], ref cnt);
+            move_nodes(group, "ジントニック２", geneAppName);
+            move_nodes(group, "プラスミド２", plasmidAppName);
         }
         private TreeNode make_data(string name, ref TreeNode tree, ref string[] inttext, string[] orgtext, ref int cnt)
         {
             Regex rgx1 = new Regex(@"^[\t]*\[(.*)\]");
             Regex rgx2 = new Regex(@"^[\t]*(.*?)\s*=\s*(.*)");
             string app_name, key_name, data;
-            TreeNode clsname = null;
-            clsname = tree.Nodes.Add(name);
+            TreeNode group = null;
+            group = tree.Nodes.Add(name);
             for (int i = 0; i < inttext.Length; i++)
             {
                 TreeNode node;
@@ -138,7 +138,7 @@ namespace TranslationTools1
                     Match ma1 = rgx1.Match(inttext[i]);
 
                     app_name = ma1.Groups[1].Value;
-                    node = clsname.Nodes.Add(app_name);
+                    node = group.Nodes.Add(app_name);
 
                     int j = i + 1;
                     for (int p = 1; (i + p) < inttext.Length; p++)
@@ -172,7 +172,7 @@ namespace TranslationTools1
                     i = j - 1;
                 }
             }
-            return clsname;
+            return group;
         }
         private int proc_default(string[] inttext, string[] orgtext, int cnt, Regex rgx2, string app_name, string key_name, string data, TreeNode node, int no)
         {

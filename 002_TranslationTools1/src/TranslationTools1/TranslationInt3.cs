@@ -39,11 +39,11 @@ namespace TranslationTools1
         /// </summary>
         private Dictionary<int, string[]> orgTextDic = new Dictionary<int, string[]>();
         private Dictionary<int, string[]> intTextDic = new Dictionary<int, string[]>();
-        private TreeNode myTreeNodes = new TreeNode("BioShock");
+        private TreeNode rootNode = new TreeNode("BioShock");
 
         public TreeNode GetTreeNode()
         {
-            return myTreeNodes;
+            return rootNode;
         }
         public Dictionary<int, string[]> GetOriginalText() { return orgTextDic; }
         public Dictionary<int, string[]> GetTranslationText() { return intTextDic; }
@@ -73,8 +73,8 @@ namespace TranslationTools1
             // One counter runs across both files, so marker numbers never repeat between quests
             // and manual.
             int cnt = 0;
-            make_data("クエスト", ref myTreeNodes, ref intText[0], orgText[0], ref cnt);
-            make_data("マニュアル", ref myTreeNodes, ref intText[1], orgText[1], ref cnt);
+            make_data("クエスト", ref rootNode, ref intText[0], orgText[0], ref cnt);
+            make_data("マニュアル", ref rootNode, ref intText[1], orgText[1], ref cnt);
         }
         /// <summary>
         /// Adds a node for the file, one child per section, and one leaf per key; inttext is
@@ -85,8 +85,8 @@ namespace TranslationTools1
             Regex rgx1 = new Regex(@"^[\t]*\[(.*)\]");
             Regex rgx2 = new Regex(@"^[\t]*(.*?)\s*=\s*(.*)");
             string app_name, key_name, data;
-            TreeNode clsname = null;
-            clsname = tree.Nodes.Add(name);
+            TreeNode group = null;
+            group = tree.Nodes.Add(name);
             for (int i = 0; i < inttext.Length; i++)
             {
                 TreeNode node;
@@ -102,7 +102,7 @@ namespace TranslationTools1
                     Match ma1 = rgx1.Match(inttext[i]);
 
                     app_name = ma1.Groups[1].Value;
-                    node = clsname.Nodes.Add(app_name);
+                    node = group.Nodes.Add(app_name);
 
                     int j = i + 1;
                     // Scans the section's lines until the next section header or end of file.
@@ -182,8 +182,8 @@ namespace TranslationTools1
             // The original is expected to hold at least as many texts as the game line; fewer
             // makes maco[i] throw.
             MatchCollection maco = rgx.Matches(s[0]);      // note: orgtext内のtext数
-            string[] tmp1 = new string[mac.Count];
-            string[] tmp2 = new string[mac.Count];
+            string[] intstrs = new string[mac.Count];
+            string[] orgstrs = new string[mac.Count];
 
             // Each pass rewrites the first remaining match, so all texts on the line get the same
             // marker number in order.
@@ -191,11 +191,11 @@ namespace TranslationTools1
             {
                 string mark = @"(text=""" + replaceMarkS + cnt.ToString() + replaceMarkE + @""")";
                 inttext[no] = rgx.Replace(inttext[no], mark, 1);
-                tmp1[i] = mac[i].Groups[1].Value;
-                tmp2[i] = maco[i].Groups[1].Value;
+                intstrs[i] = mac[i].Groups[1].Value;
+                orgstrs[i] = maco[i].Groups[1].Value;
             }
-            intTextDic.Add(cnt, (string[])tmp1.Clone());
-            orgTextDic.Add(cnt, (string[])tmp2.Clone());
+            intTextDic.Add(cnt, (string[])intstrs.Clone());
+            orgTextDic.Add(cnt, (string[])orgstrs.Clone());
             key.Tag = cnt++;
 
             return cnt;
@@ -209,8 +209,8 @@ namespace TranslationTools1
             string[] s = new string[1];
             s[0] = IniFileHandler.GetString(app_name, key_name, orgtext);
             MatchCollection maco = rgx.Matches(s[0]);      // note: orgtext内のtext数
-            string[] tmp1 = new string[mac.Count];
-            string[] tmp2 = new string[mac.Count];
+            string[] intstrs = new string[mac.Count];
+            string[] orgstrs = new string[mac.Count];
 
             // Same scheme: all quoted texts of the line share one number, and their index in the
             // array is their order on the line.
@@ -218,11 +218,11 @@ namespace TranslationTools1
             {
                 string mark = @"""" + replaceMarkS + cnt.ToString() + replaceMarkE + @"""";
                 inttext[no] = rgx.Replace(inttext[no], mark, 1);
-                tmp1[i] = mac[i].Groups[1].Value;
-                tmp2[i] = maco[i].Groups[1].Value;
+                intstrs[i] = mac[i].Groups[1].Value;
+                orgstrs[i] = maco[i].Groups[1].Value;
             }
-            intTextDic.Add(cnt, (string[])tmp1.Clone());
-            orgTextDic.Add(cnt, (string[])tmp2.Clone());
+            intTextDic.Add(cnt, (string[])intstrs.Clone());
+            orgTextDic.Add(cnt, (string[])orgstrs.Clone());
             key.Tag = cnt++;
 
             return cnt;
