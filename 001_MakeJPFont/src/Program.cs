@@ -41,10 +41,10 @@ namespace MakeJPFont
 				}
 			}
 
-			var glyphs = new string[] { "" };
+			var glyphs = "";
 			foreach (var item in lst)
 			{
-				glyphs[0] += item;
+				glyphs += item;
 			}
 
 			// XML保存
@@ -64,7 +64,7 @@ namespace MakeJPFont
 				sw.WriteStartElement("font");
 				sw.WriteAttributeString("id", "IPAMonaPGothic");
 				sw.WriteAttributeString("import", "ipagp-mona.ttf");
-				sw.WriteAttributeString("glyphs", glyphs[0]);
+				sw.WriteAttributeString("glyphs", glyphs);
 				sw.WriteEndElement();
 				sw.WriteEndElement();
 

@@ -194,8 +194,7 @@ namespace TranslationTools1
             Regex rgx = new Regex(@"^[\t]*\[(.*)\]");
             Regex rgx2 = new Regex(@"^[\t]*(.*?)\s*=\s*(.*)");
             string app_name, key_name, data;
-            TreeNode addnode = null;
-            addnode = tree.Nodes.Add(name);
+            TreeNode addnode = tree.Nodes.Add(name);
             for (int l = 0; l < inttext.Length; l++)
             {
                 string trimmed_str = inttext[l].TrimStart();
@@ -272,8 +271,8 @@ namespace TranslationTools1
             MatchCollection mcs = rgx.Matches(inttext[no]);
             // org用
             TreeNode new_node = node.Nodes.Add("Text");
-            string[] orgtext_data = { IniFileHandler.GetString(app_name, key_name, orgtext) };
-            MatchCollection mco = rgx.Matches(orgtext_data[0]);
+            string orgtext_data = IniFileHandler.GetString(app_name, key_name, orgtext);
+            MatchCollection mco = rgx.Matches(orgtext_data);
             String[] intstrs = new String[mcs.Count];
             String[] orgstrs = new String[mcs.Count];
             String[] speakers = new String[mcs.Count];
@@ -381,8 +380,8 @@ namespace TranslationTools1
             MatchCollection mcs = rgx.Matches(inttext[no]);
             // org用
             TreeNode new_node = node.Nodes.Add(key_name);
-            string[] orgtext_data = { IniFileHandler.GetString(app_name, key_name, orgtext) };
-            MatchCollection mco = rgx.Matches(orgtext_data[0]);
+            string orgtext_data = IniFileHandler.GetString(app_name, key_name, orgtext);
+            MatchCollection mco = rgx.Matches(orgtext_data);
             String[] intstrs = new String[mcs.Count];
             String[] orgstrs = new String[mcs.Count];
             for (int i = 0; i < mcs.Count; i++)
@@ -468,8 +467,7 @@ namespace TranslationTools1
                         if (idx_new != idx_old)
                         {
                             idx_old = idx_new;
-                            string[] rereplace; rereplace = intTextDic[idx_new];
-                            foreach (string str in rereplace)
+                            foreach (string str in intTextDic[idx_new])
                             {
                                 lines[j] = rgx.Replace(lines[j], str.Replace("$", "$$"), 1);
                             }

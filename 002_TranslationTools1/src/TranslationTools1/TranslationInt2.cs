@@ -123,8 +123,7 @@ namespace TranslationTools1
             Regex rgx1 = new Regex(@"^[\t]*\[(.*)\]");
             Regex rgx2 = new Regex(@"^[\t]*(.*?)\s*=\s*(.*)");
             string app_name, key_name, data;
-            TreeNode group = null;
-            group = tree.Nodes.Add(name);
+            TreeNode group = tree.Nodes.Add(name);
             for (int i = 0; i < inttext.Length; i++)
             {
                 TreeNode node;
@@ -241,8 +240,7 @@ namespace TranslationTools1
                         if (num != lastnum)
                         {
                             lastnum = num;
-                            string[] strs = intTextDic[num];
-                            foreach (string s in strs)
+                            foreach (string s in intTextDic[num])
                                 intclone[i] = rgx.Replace(intclone[i], s.Replace("$", "$$"), 1);
                         }
                     }

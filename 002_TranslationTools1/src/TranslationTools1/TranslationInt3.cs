@@ -85,8 +85,7 @@ namespace TranslationTools1
             Regex rgx1 = new Regex(@"^[\t]*\[(.*)\]");
             Regex rgx2 = new Regex(@"^[\t]*(.*?)\s*=\s*(.*)");
             string app_name, key_name, data;
-            TreeNode group = null;
-            group = tree.Nodes.Add(name);
+            TreeNode group = tree.Nodes.Add(name);
             for (int i = 0; i < inttext.Length; i++)
             {
                 TreeNode node;
@@ -177,11 +176,10 @@ namespace TranslationTools1
             Regex rgx = new Regex(@"\([Tt]ext=""([^;].*?)(""\))");
             MatchCollection mac = rgx.Matches(inttext[no]); // note: inttext内のtext数
             TreeNode key = node.Nodes.Add(key_name);
-            string[] s = new string[1];
-            s[0] = IniFileHandler.GetString(app_name, key_name, orgtext);
+            string s = IniFileHandler.GetString(app_name, key_name, orgtext);
             // The original is expected to hold at least as many texts as the game line; fewer
             // makes maco[i] throw.
-            MatchCollection maco = rgx.Matches(s[0]);      // note: orgtext内のtext数
+            MatchCollection maco = rgx.Matches(s);      // note: orgtext内のtext数
             string[] intstrs = new string[mac.Count];
             string[] orgstrs = new string[mac.Count];
 
@@ -206,9 +204,8 @@ namespace TranslationTools1
             Regex rgx = new Regex(@"""([^;,].*?)""");
             MatchCollection mac = rgx.Matches(inttext[no]); // note: inttext内のtext数
             TreeNode key = node.Nodes.Add(key_name);
-            string[] s = new string[1];
-            s[0] = IniFileHandler.GetString(app_name, key_name, orgtext);
-            MatchCollection maco = rgx.Matches(s[0]);      // note: orgtext内のtext数
+            string s = IniFileHandler.GetString(app_name, key_name, orgtext);
+            MatchCollection maco = rgx.Matches(s);      // note: orgtext内のtext数
             string[] intstrs = new string[mac.Count];
             string[] orgstrs = new string[mac.Count];
 
@@ -247,8 +244,7 @@ namespace TranslationTools1
                     foreach (Match m in ms)
                     {
                         int num = int.Parse(m.Groups[2].Value);
-                        string[] strs = intTextDic[num];
-                        foreach (string s in strs)
+                        foreach (string s in intTextDic[num])
                             intclone[i] = rgx.Replace(intclone[i], s.Replace("$", "$$"), 1);
                     }
                 }
