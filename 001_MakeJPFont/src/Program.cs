@@ -21,11 +21,11 @@ namespace MakeJPFont
 				return;
 			}
 
-			var vals = Directory.GetFiles(@"..\Builds\Release", "*.int", SearchOption.AllDirectories);
-			var lst = new List<string>();
-			for (var i = 0; i < vals.Length; i++)
+			var files = Directory.GetFiles(@"..\Builds\Release", "*.int", SearchOption.AllDirectories);
+			var chars = new List<string>();
+			for (var i = 0; i < files.Length; i++)
 			{
-				var lines = File.ReadAllLines(vals[i]);
+				var lines = File.ReadAllLines(files[i]);
 				for (var j = 0; j < lines.Length; j++)
 				{
 					for (var k = 0; k < lines[j].Length; k++)
@@ -33,16 +33,16 @@ namespace MakeJPFont
 						// Substring takes single UTF-16 units, so a surrogate pair is split into
 						// two entries.
 						var s = lines[j].Substring(k, 1);
-						if (!lst.Contains(s))
+						if (!chars.Contains(s))
 						{
-							lst.Add(s);
+							chars.Add(s);
 						}
 					}
 				}
 			}
 
 			var glyphs = "";
-			foreach (var item in lst)
+			foreach (var item in chars)
 			{
 				glyphs += item;
 			}

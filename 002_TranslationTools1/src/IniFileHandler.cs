@@ -64,12 +64,12 @@ internal class IniFileHandler
             Match ma2 = rgx2.Match(text[i]);
             if (ma2.Success)
             {
-                string tmp = ma2.Groups[1].ToString().Trim().ToLower();
-                if (tmp.StartsWith(";"))
+                string key = ma2.Groups[1].ToString().Trim().ToLower();
+                if (key.StartsWith(";"))
                     continue;
 
                 // The value is returned untrimmed, as everything after the first '='.
-                if (tmp == keyName.ToLower())
+                if (key == keyName.ToLower())
                     return ma2.Groups[2].ToString();
             }
         }

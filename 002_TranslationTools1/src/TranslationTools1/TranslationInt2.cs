@@ -128,8 +128,8 @@ namespace TranslationTools1
             {
                 TreeNode node;
 
-                string tmp = inttext[i].TrimStart();
-                if (tmp == "" || tmp[0] == ';' || tmp[0] == '#')
+                string trimmed_str = inttext[i].TrimStart();
+                if (trimmed_str == "" || trimmed_str[0] == ';' || trimmed_str[0] == '#')
                     continue;
 
                 if (rgx1.Match(inttext[i]).Success)
@@ -144,8 +144,8 @@ namespace TranslationTools1
                     {
                         j = i + p;
 
-                        tmp = inttext[j].TrimStart();
-                        if (tmp == "" || tmp[0] == ';' || tmp[0] == '#')
+                        trimmed_str = inttext[j].TrimStart();
+                        if (trimmed_str == "" || trimmed_str[0] == ';' || trimmed_str[0] == '#')
                             continue;
 
                         if (rgx1.Match(inttext[j]).Success)
@@ -199,17 +199,17 @@ namespace TranslationTools1
                 TreeNode parent = node.Parent.Nodes.Insert(0, app_name);
                 // Nodes are collected first, because removing them while looping over node.Nodes
                 // would shift the indexes.
-                List<TreeNode> tmpnodes = new List<TreeNode>();
+                List<TreeNode> remove_nodes = new List<TreeNode>();
 
                 for (int i = 0; i < txt.Length; i++)
                 {
                     for (int j = 0; j < node.Nodes.Count; j++)
                     {
                         if (node.Nodes[j].Text.ToLower() == txt[i].ToLower())
-                            tmpnodes.Add(node.Nodes[j]);
+                            remove_nodes.Add(node.Nodes[j]);
                     }
                 }
-                foreach (TreeNode n in tmpnodes)
+                foreach (TreeNode n in remove_nodes)
                 {
                     n.Remove();
                     parent.Nodes.Add(n);

@@ -92,8 +92,8 @@ namespace TranslationTools1
 
                 // Blank lines and lines starting with ';' or '#' are skipped both before and
                 // inside a section.
-                string tmp = inttext[i].TrimStart();
-                if (tmp == "" || tmp[0] == ';' || tmp[0] == '#')
+                string trimmed_str = inttext[i].TrimStart();
+                if (trimmed_str == "" || trimmed_str[0] == ';' || trimmed_str[0] == '#')
                     continue;
 
                 if (rgx1.Match(inttext[i]).Success)
@@ -109,8 +109,8 @@ namespace TranslationTools1
                     {
                         j = i + p;
 
-                        tmp = inttext[j].TrimStart();
-                        if (tmp == "" || tmp[0] == ';' || tmp[0] == '#')
+                        trimmed_str = inttext[j].TrimStart();
+                        if (trimmed_str == "" || trimmed_str[0] == ';' || trimmed_str[0] == '#')
                             continue;
 
                         if (rgx1.Match(inttext[j]).Success)
