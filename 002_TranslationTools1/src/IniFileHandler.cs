@@ -18,7 +18,7 @@ internal class IniFileHandler
     [DllImport("KERNEL32.DLL", CharSet = CharSet.Ansi)]
     public static extern uint GetPrivateProfileInt(string lpAppName, string lpKeyName, int nDefault, string lpFileName);
 
-    [System.Runtime.InteropServices.DllImport("KERNEL32.DLL")]
+    [DllImport("KERNEL32.DLL")]
     public static extern uint WritePrivateProfileString(string lpAppName, string lpKeyName, string lpString, string lpFileName);
 
     /// <summary>
